@@ -1,6 +1,7 @@
 using System.Collections.ObjectModel;
 using System.Diagnostics;
 using System.Globalization;
+using System.IO;
 using Avalonia;
 using Avalonia.Layout;
 using Avalonia.Media;
@@ -15,14 +16,14 @@ namespace Alvavan.Setup;
 /// </summary>
 public sealed class SetupViewModel : ObservableObject
 {
-    private static readonly IBrush Accent =
+    internal static readonly IBrush Accent =
         new ImmutableSolidColorBrush(Color.Parse("#3b6ef5"), 1.0, default); // #3b6ef5
     private static readonly IBrush AccentText = new ImmutableSolidColorBrush(Color.Parse("#5b86f7"), 1.0, default);
     private static readonly IBrush Green = new ImmutableSolidColorBrush(Color.Parse("#1fae63"), 1.0, default);
     private static readonly IBrush Muted = new ImmutableSolidColorBrush(Color.Parse("#a4adc6"), 1.0, default);
     private static readonly IBrush Faint = new ImmutableSolidColorBrush(Color.Parse("#646e85"), 1.0, default);
     private static readonly IBrush RowCurrentBg = new ImmutableSolidColorBrush(Color.Parse("#1A5b86f7"), 1.0, default); // rgba(91,134,247,.10)
-    private static readonly IBrush PendingRing = new ImmutableSolidColorBrush(Color.Parse("#24FFFFFF"), 1.0, default); // rgba(255,255,255,.14)
+    internal static readonly IBrush PendingRing = new ImmutableSolidColorBrush(Color.Parse("#24FFFFFF"), 1.0, default); // rgba(255,255,255,.14)
 
     private readonly Func<string, bool, bool, string, IProgress<double>, CancellationToken, Task<EngineResult>> _install;
     private readonly Action<Action> _dispatch;
@@ -65,6 +66,9 @@ public sealed class SetupViewModel : ObservableObject
 
     public SetupStrings Strings => SetupStrings.For(_lang);
 
+    /// <summary>The name SetupWindow.axaml binds the strings under.</summary>
+    public SetupStrings T => Strings;
+
     public FlowDirection FlowDirection => UpdateLanguage.IsRtl(_lang) ? FlowDirection.RightToLeft : FlowDirection.LeftToRight;
 
     public string LangLabel => Alvavan.Localization.LanguageTags.MenuLabel(_lang);
@@ -105,7 +109,7 @@ public sealed class SetupViewModel : ObservableObject
         _lang = code;
         // Every property whose value depends on the language must be listed here, or it keeps
         // showing the old language.
-        foreach (var p in new[] { nameof(Strings), nameof(FlowDirection), nameof(LangLabel), nameof(LicenseBody), nameof(NextLabel), nameof(SpaceLine), nameof(InstallStatus), nameof(StartAlign), nameof(Languages) })
+        foreach (var p in new[] { nameof(Strings), nameof(T), nameof(FlowDirection), nameof(LangLabel), nameof(LicenseBody), nameof(NextLabel), nameof(SpaceLine), nameof(InstallStatus), nameof(StartAlign), nameof(Languages) })
             Raise(p);
         // Step labels are copied into immutable StepRow records, so the rows must be rebuilt.
         RebuildSteps();

@@ -6,16 +6,90 @@ using Avalonia;
 using Avalonia.Automation;
 using Avalonia.Controls.Shapes;
 using Avalonia.Data;
+using Avalonia.Input;
 using Avalonia.Interactivity;
 using Avalonia.Layout;
 using Avalonia.Markup.Xaml;
 using Avalonia.Media.Immutable;
+using Avalonia.Platform.Storage;
 using Avalonia.Threading;
 
 namespace Alvavan.Setup;
 
 public partial class SetupWindow : Window
 {
+    private readonly SetupViewModel _model;
+
+    public SetupWindow()
+    {
+        InitializeComponent();
+        DataContext = _model = new SetupViewModel(languageCode: UpdateLanguage.Current());
+        _model.CloseRequested += Close;
+        _model.BrowseRequested += async () =>
+        {
+            var folders = await StorageProvider.OpenFolderPickerAsync(new FolderPickerOpenOptions());
+            if (folders.Count > 0 && folders[0].TryGetLocalPath() is { } path)
+                _model.InstallPath = path;
+        };
+    }
+
+    /// <summary>The custom title bar moves the window on a left-button press.</summary>
+    private void HeaderPointerPressed(object? sender, PointerPressedEventArgs e)
+    {
+        if (e.GetCurrentPoint(this).Properties.IsLeftButtonPressed)
+            BeginMoveDrag(e);
+    }
+
+    private void MinimizeClick(object? sender, RoutedEventArgs e) => WindowState = WindowState.Minimized;
+
+    /// <summary>Goes through the model, which refuses to close mid-install.</summary>
+    private void CloseClick(object? sender, RoutedEventArgs e) => _model.CancelCommand.Execute(null);
+
+    /// <summary>A language menu item carries its code in Tag.</summary>
+    private void LangItemClick(object? sender, RoutedEventArgs e)
+    {
+        _model.SelectLangCommand.Execute((sender as Control)?.Tag);
+        LangButton.Flyout?.Hide();
+    }
+
+    /// <summary>
+    /// Builds a list row: a check mark followed by the item's text.
+    /// </summary>
+    private Control BuildCheckRow()
+    {
+        // Left-to-right is fixed so the check mark stays before the text.
+        var row = new StackPanel
+        {
+            Orientation = Orientation.Horizontal,
+            Spacing = 8d,
+            Margin = new Thickness(0d, 2d, 0d, 2d),
+            FlowDirection = FlowDirection.LeftToRight
+        };
+
+        row.Children.Add(new TextBlock
+        {
+            Text = "✓",
+            FontSize = 11d,
+            Foreground = new ImmutableSolidColorBrush(0xFF34D27Eu)
+        });
+
+        var label = new TextBlock();
+        row.Children.Add(label);
+        // An empty ReflectionBinding has no path, so the label shows the row's DataContext itself,
+        // i.e. the list item, converted to text.
+        label.Bind(TextBlock.TextProperty, new ReflectionBinding());
+        label.FontSize = 11d;
+        label.Foreground = new ImmutableSolidColorBrush(0xFF646E85u);
+        // If the AlvavanMono resource is missing or not a FontFamily, the label keeps the
+        // inherited font.
+        if (this.FindResource("AlvavanMono") is FontFamily mono)
+        {
+            label.FontFamily = mono;
+        }
+
+        return row;
+    }
+
     private partial class XamlBuilders
     {
         /// <summary>

@@ -1,0 +1,25 @@
+using Avalonia;
+using Avalonia.Controls.ApplicationLifetimes;
+using Avalonia.Media;
+using Avalonia.Themes.Fluent;
+
+namespace Alvavan.Setup;
+
+/// <summary>The setup's Avalonia application: the Fluent theme, the fonts the windows look up, and the main window.</summary>
+public sealed class App : Application
+{
+    public override void Initialize()
+    {
+        Styles.Add(new FluentTheme());
+        // A UI font list that covers Persian; the mono list is SilentUpdateWindow.Mono's.
+        Resources["AlvavanFont"] = new FontFamily("Vazirmatn, Segoe UI, Tahoma, Noto Sans, Noto Sans Arabic, DejaVu Sans, sans-serif");
+        Resources["AlvavanMono"] = new FontFamily("Cascadia Mono, Consolas, monospace");
+    }
+
+    public override void OnFrameworkInitializationCompleted()
+    {
+        if (ApplicationLifetime is IClassicDesktopStyleApplicationLifetime desktop)
+            desktop.MainWindow = new SetupWindow();
+        base.OnFrameworkInitializationCompleted();
+    }
+}

@@ -1,0 +1,27 @@
+using Alvavan.Setup;
+using Avalonia;
+using Avalonia.Headless;
+using Avalonia.Threading;
+
+[assembly: AvaloniaTestApplication(typeof(TestApp))]
+// Cli.Args and EngineRunner.LastInstalledFile are process-wide.
+[assembly: CollectionBehavior(DisableTestParallelization = true)]
+
+/// <summary>The program's own App on Avalonia's headless platform.</summary>
+public static class TestApp
+{
+    public static AppBuilder BuildAvaloniaApp() => AppBuilder.Configure<App>().UseHeadless(new AvaloniaHeadlessPlatformOptions());
+
+    public static string TempDir() => Directory.CreateTempSubdirectory("alvavan-test-").FullName;
+
+    /// <summary>Runs the UI thread's jobs until <paramref name="done"/> holds, for at most 20 s.</summary>
+    public static async Task WaitUntil(Func<bool> done)
+    {
+        for (var waited = 0; !done(); waited += 50)
+        {
+            Assert.True(waited < 20_000, "timed out");
+            await Task.Delay(50);
+            Dispatcher.UIThread.RunJobs();
+        }
+    }
+}
