@@ -5,6 +5,7 @@ using System.Text.Json;
 using Avalonia;
 using Avalonia.Automation;
 using Avalonia.Controls.Shapes;
+using Avalonia.Controls.Templates;
 using Avalonia.Data;
 using Avalonia.Input;
 using Avalonia.Interactivity;
@@ -23,6 +24,11 @@ public partial class SetupWindow : Window
     public SetupWindow()
     {
         InitializeComponent();
+        // The builders find this window through the root object they are handed.
+        var services = new RootObjectProvider(this);
+        LangList.ItemTemplate = new FuncDataTemplate<LangOption>((_, _) => (Control)XamlBuilders.BuildLanguageItem(services));
+        StepList.ItemTemplate = new FuncDataTemplate<StepRow>((_, _) => (Control)XamlBuilders.BuildStepItem(services));
+        LogList.ItemTemplate = new FuncDataTemplate<string>((_, _) => BuildCheckRow());
         DataContext = _model = new SetupViewModel(languageCode: UpdateLanguage.Current());
         _model.CloseRequested += Close;
         _model.BrowseRequested += async () =>
@@ -88,6 +94,16 @@ public partial class SetupWindow : Window
         }
 
         return row;
+    }
+
+    /// <summary>A service provider whose IRootObjectProvider gives this window.</summary>
+    private sealed class RootObjectProvider(SetupWindow root) : IServiceProvider, IRootObjectProvider
+    {
+        public object RootObject => root;
+
+        public object IntermediateRootObject => root;
+
+        public object? GetService(Type serviceType) => serviceType == typeof(IRootObjectProvider) ? this : null;
     }
 
     private partial class XamlBuilders

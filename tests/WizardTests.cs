@@ -1,6 +1,12 @@
 using Alvavan.Setup;
+using Avalonia.Controls;
+using Avalonia.Controls.Primitives;
+using Avalonia.Controls.Presenters;
 using Avalonia.Headless.XUnit;
+using Avalonia.Interactivity;
+using Avalonia.Media;
 using Avalonia.Threading;
+using Avalonia.VisualTree;
 
 /// <summary>The setup wizard as SetupWindow builds it.</summary>
 public class WizardTests
@@ -71,5 +77,37 @@ public class WizardTests
         model.ToggleAgreeCommand.Execute(null);
         model.NextCommand.Execute(null);
         Assert.True(model.IsOptions);
+    }
+
+    [AvaloniaFact]
+    public void Choosing_a_language_in_the_menu_switches_the_texts_and_direction_and_closes_the_menu()
+    {
+        var (window, _) = Open();
+        var menu = (PopupFlyoutBase)window.LangButton.Flyout!;
+        menu.ShowAt(window.LangButton);
+        Dispatcher.UIThread.RunJobs();
+
+        var items = window.LangList.GetRealizedContainers().Select(c => (Button)((ContentPresenter)c).Child!).ToList();
+        Assert.Equal(UpdateLanguage.All.Length, items.Count);
+        items.Single(b => (string?)b.Tag == "ar").RaiseEvent(new RoutedEventArgs(Button.ClickEvent));
+        Dispatcher.UIThread.RunJobs();
+
+        Assert.Equal(SetupStrings.Ar.SetupTitle, window.Title);
+        Assert.Equal(FlowDirection.RightToLeft, window.FlowDirection);
+        Assert.False(menu.IsOpen);
+    }
+
+    [AvaloniaFact]
+    public void Rail_on_options_shows_two_steps_done_one_current_and_two_pending()
+    {
+        var (window, model) = Open();
+        model.NextCommand.Execute(null);
+        model.ToggleAgreeCommand.Execute(null);
+        model.NextCommand.Execute(null);
+        window.UpdateLayout();
+
+        var rows = window.StepList.GetRealizedContainers().Select(c => (Border)((ContentPresenter)c).Child!).ToList();
+        Assert.Equal([true, true, false, false, false], rows.Select(r => r.GetVisualDescendants().OfType<Avalonia.Controls.Shapes.Path>().Single().IsVisible));
+        Assert.Equal([false, false, true, false, false], rows.Select(r => r.Background != Brushes.Transparent));
     }
 }
