@@ -5,7 +5,7 @@ using Avalonia.Themes.Fluent;
 
 namespace Alvavan.Setup;
 
-/// <summary>The setup's Avalonia application: the Fluent theme, the fonts the windows look up, and the main window.</summary>
+/// <summary>The setup's Avalonia application: the Fluent theme, the fonts the windows look up, and the main window: the update window for /SILENT, else the wizard.</summary>
 public sealed class App : Application
 {
     public override void Initialize()
@@ -19,7 +19,8 @@ public sealed class App : Application
     public override void OnFrameworkInitializationCompleted()
     {
         if (ApplicationLifetime is IClassicDesktopStyleApplicationLifetime desktop)
-            desktop.MainWindow = new SetupWindow();
+            // /SILENT shows only the update's progress, as in Inno Setup; /VERYSILENT never gets here.
+            desktop.MainWindow = Cli.Has("/SILENT") ? new SilentUpdateWindow() : new SetupWindow();
         base.OnFrameworkInitializationCompleted();
     }
 }

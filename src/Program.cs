@@ -99,7 +99,7 @@ namespace Alvavan.Setup
         }
     }
 
-    /// <summary>Command-line arguments: /VERYSILENT, --run-engine, --dir, --no-desktop, --no-startup, --launch, --no-launch.</summary>
+    /// <summary>Command-line arguments: /VERYSILENT, /SILENT, --run-engine, --dir, --no-desktop, --no-startup, --launch, --no-launch.</summary>
     internal static class Cli
     {
         public static string[] Args = Array.Empty<string>();
