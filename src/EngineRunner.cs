@@ -51,17 +51,16 @@ public static class EngineRunner
                 start.ArgumentList.Add("/MERGETASKS=" + string.Join(",", tasks));
 
             LastInstalledFile = null;
-            Process? process;
+            Process process;
             try
             {
-                process = Process.Start(start);
+                // Without the shell, Start either gives a process or throws.
+                process = Process.Start(start)!;
             }
             catch (Win32Exception)
             {
                 return EngineResult.Failed;
             }
-            if (process == null)
-                return EngineResult.Failed;
 
             using (process)
             using (var reader = new StreamReader(new FileStream(log, FileMode.Open, FileAccess.Read, FileShare.ReadWrite | FileShare.Delete)))

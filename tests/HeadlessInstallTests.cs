@@ -19,15 +19,13 @@ public class HeadlessInstallTests
     [Fact]
     public void RunEngine_passes_its_options_and_exits_1_when_the_folder_cannot_be_made()
     {
-        var root = TestApp.TempDir();
-        var dir = Path.Combine(root, "ALVAVAN");
+        var dir = Path.Combine(TestApp.TempDir(), "ALVAVAN");
 
         Assert.Equal(0, Program.Main(["--run-engine", "--dir", dir, "--no-desktop"]));
         Assert.Equal("!desktopicon,startup", File.ReadAllText(Path.Combine(dir, "tasks.txt")).Trim());
         Assert.False(File.Exists(Path.Combine(dir, "ui", "launched.txt")));
 
-        File.WriteAllText(Path.Combine(root, "file"), "");
-        Assert.Equal(1, Program.Main(["--run-engine", "--dir", Path.Combine(root, "file", "ALVAVAN")]));
+        Assert.Equal(1, Program.Main(["--run-engine", "--dir", TestApp.UnmakeableDir()]));
     }
 
     [Fact]

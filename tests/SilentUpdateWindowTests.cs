@@ -31,9 +31,7 @@ public class SilentUpdateWindowTests
     [AvaloniaFact]
     public async Task Failed_update_stays_open_in_the_failed_state()
     {
-        var root = TestApp.TempDir();
-        File.WriteAllText(Path.Combine(root, "file"), "");
-        var window = Open(Path.Combine(root, "file", "ALVAVAN"));
+        var window = Open(TestApp.UnmakeableDir());
 
         await TestApp.WaitUntil(() => window.GetVisualDescendants().OfType<TextBlock>().Any(t => t.Text == "Update failed"));
 

@@ -14,6 +14,14 @@ public static class TestApp
 
     public static string TempDir() => Directory.CreateTempSubdirectory("alvavan-test-").FullName;
 
+    /// <summary>A folder that can't be made: its parent is a file.</summary>
+    public static string UnmakeableDir()
+    {
+        var file = Path.Combine(TempDir(), "file");
+        File.WriteAllText(file, "");
+        return Path.Combine(file, "ALVAVAN");
+    }
+
     /// <summary>Runs the UI thread's jobs until <paramref name="done"/> holds, for at most 20 s.</summary>
     public static async Task WaitUntil(Func<bool> done)
     {

@@ -53,10 +53,7 @@ public class WizardTests
     public async Task Failed_install_returns_to_options_with_the_failure_shown()
     {
         var (_, model) = Open();
-        var root = TestApp.TempDir();
-        File.WriteAllText(Path.Combine(root, "file"), "");
-
-        await InstallInto(model, Path.Combine(root, "file", "ALVAVAN"));
+        await InstallInto(model, TestApp.UnmakeableDir());
 
         Assert.True(model.IsOptions);
         Assert.True(model.InstallFailed);
