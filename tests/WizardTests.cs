@@ -52,13 +52,20 @@ public class WizardTests
     [AvaloniaFact]
     public async Task Failed_install_returns_to_options_with_the_failure_shown()
     {
-        var (_, model) = Open();
+        var (window, model) = Open();
         await InstallInto(model, TestApp.UnmakeableDir());
 
         Assert.True(model.IsOptions);
         Assert.True(model.InstallFailed);
         Assert.Equal(SetupStrings.En.InstallFailed, model.CurrentFile);
         Assert.True(model.NextCommand.CanExecute(null));
+
+        string? FailureShown() => window.GetVisualDescendants().OfType<TextBlock>()
+            .SingleOrDefault(t => t.IsEffectivelyVisible && (t.Text == SetupStrings.En.InstallFailed || t.Text == SetupStrings.De.InstallFailed))?.Text;
+        Assert.Equal(SetupStrings.En.InstallFailed, FailureShown());
+        model.SelectLangCommand.Execute("de");
+        Dispatcher.UIThread.RunJobs();
+        Assert.Equal(SetupStrings.De.InstallFailed, FailureShown());
     }
 
     [AvaloniaFact]
