@@ -11,9 +11,9 @@ public sealed class App : Application
     public override void Initialize()
     {
         Styles.Add(new FluentTheme());
-        // A UI font list that covers Persian; the mono list is SilentUpdateWindow.Mono's.
+        // A UI font list that covers Persian; the mono list is the update window's.
         Resources["AlvavanFont"] = new FontFamily("Vazirmatn, Segoe UI, Tahoma, Noto Sans, Noto Sans Arabic, DejaVu Sans, sans-serif");
-        Resources["AlvavanMono"] = new FontFamily("Cascadia Mono, Consolas, monospace");
+        Resources["AlvavanMono"] = SilentUpdateWindow.Mono;
     }
 
     public override void OnFrameworkInitializationCompleted()

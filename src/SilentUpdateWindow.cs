@@ -28,7 +28,7 @@ public sealed class SilentUpdateWindow : Window
     private static readonly Color BarC = Color.Parse("#3B6EF5");
     private static readonly Color GreenC = Color.Parse("#1FAE63");
     private static readonly Color GreenTxt = Color.Parse("#34D27E");
-    private static readonly FontFamily Mono = new("Cascadia Mono, Consolas, monospace");
+    internal static readonly FontFamily Mono = new("Cascadia Mono, Consolas, monospace");
 
     /// <summary>
     /// One table per language. Steps must hold the four step labels in order, since _stage indexes
