@@ -647,8 +647,9 @@ public sealed class SilentUpdateWindow : Window
         _anim.Start();
 
         // RunOnOpen set to false lets the window be shown without starting an install. The task is
-        // discarded, so RunAsync reports its own failures through the UI.
-        Opened += (_, _) => { if (RunOnOpen) _ = RunAsync(); };
+        // discarded, so RunAsync reports its own failures through the UI. Opened is raised again
+        // when a failure shows the hidden window, which must not start another run.
+        Opened += (_, _) => { if (RunOnOpen && !_failed) _ = RunAsync(); };
         // The timer is stopped on close so ticks do not keep touching a closed window.
         Closed += (_, _) => _anim.Stop();
     }

@@ -1,6 +1,7 @@
 using Alvavan.Setup;
 using Avalonia.Controls;
 using Avalonia.Headless.XUnit;
+using Avalonia.Threading;
 using Avalonia.VisualTree;
 
 /// <summary>The /SILENT update window with the stand-in engine.</summary>
@@ -37,5 +38,26 @@ public class SilentUpdateWindowTests
 
         Assert.True(window.IsVisible);
         Assert.Contains(window.GetVisualDescendants().OfType<Button>(), b => b.Content as string == "Close");
+    }
+
+    [AvaloniaFact]
+    public async Task Failure_after_going_to_the_background_shows_the_window_without_installing_again()
+    {
+        // The engine copies the payload, then fails on tasks.txt, which is a folder here.
+        var dir = Path.Combine(TestApp.TempDir(), "ALVAVAN");
+        var tasks = Directory.CreateDirectory(Path.Combine(dir, "tasks.txt")).FullName;
+        var window = Open(dir);
+        var closed = false;
+        window.Closed += (_, _) => closed = true;
+        window.Hide();
+
+        await TestApp.WaitUntil(() => window.IsVisible);
+        // A second run over the failed state would now succeed and close the window.
+        Directory.Delete(tasks);
+        await Task.Delay(3000);
+        Dispatcher.UIThread.RunJobs();
+
+        Assert.False(closed);
+        Assert.Contains(window.GetVisualDescendants().OfType<TextBlock>(), t => t.Text == "Update failed");
     }
 }
