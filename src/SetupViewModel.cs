@@ -16,14 +16,13 @@ namespace Alvavan.Setup;
 /// </summary>
 public sealed class SetupViewModel : ObservableObject
 {
-    internal static readonly IBrush Accent =
-        new ImmutableSolidColorBrush(Color.Parse("#3b6ef5"), 1.0, default); // #3b6ef5
-    private static readonly IBrush AccentText = new ImmutableSolidColorBrush(Color.Parse("#5b86f7"), 1.0, default);
-    private static readonly IBrush Green = new ImmutableSolidColorBrush(Color.Parse("#1fae63"), 1.0, default);
-    private static readonly IBrush Muted = new ImmutableSolidColorBrush(Color.Parse("#a4adc6"), 1.0, default);
-    private static readonly IBrush Faint = new ImmutableSolidColorBrush(Color.Parse("#646e85"), 1.0, default);
-    private static readonly IBrush RowCurrentBg = new ImmutableSolidColorBrush(Color.Parse("#1A5b86f7"), 1.0, default); // rgba(91,134,247,.10)
-    internal static readonly IBrush PendingRing = new ImmutableSolidColorBrush(Color.Parse("#24FFFFFF"), 1.0, default); // rgba(255,255,255,.14)
+    internal static readonly IBrush Accent = new ImmutableSolidColorBrush(Color.Parse("#3b6ef5"));
+    private static readonly IBrush AccentText = new ImmutableSolidColorBrush(Color.Parse("#5b86f7"));
+    private static readonly IBrush Green = new ImmutableSolidColorBrush(Color.Parse("#1fae63"));
+    private static readonly IBrush Muted = new ImmutableSolidColorBrush(Color.Parse("#a4adc6"));
+    private static readonly IBrush Faint = new ImmutableSolidColorBrush(Color.Parse("#646e85"));
+    private static readonly IBrush RowCurrentBg = new ImmutableSolidColorBrush(Color.Parse("#1A5b86f7")); // rgba(91,134,247,.10)
+    internal static readonly IBrush PendingRing = new ImmutableSolidColorBrush(Color.Parse("#24FFFFFF")); // rgba(255,255,255,.14)
 
     private readonly Func<string, bool, bool, string, IProgress<double>, CancellationToken, Task<EngineResult>> _install;
     private readonly Action<Action> _dispatch;
@@ -257,10 +256,10 @@ public sealed class SetupViewModel : ObservableObject
     /// <summary>
     /// OptDesktop is a plain auto-property, so the change is raised by hand.
     /// </summary>
-    public RelayCommand ToggleDesktopCommand => _td ??= new RelayCommand(_ => { OptDesktop = !OptDesktop; Raise(nameof(OptDesktop)); });
-    public RelayCommand ToggleStartupCommand => _ts ??= new RelayCommand(_ => { OptStartup = !OptStartup; Raise(nameof(OptStartup)); });
+    public RelayCommand ToggleDesktopCommand => _toggleDesktop ??= new RelayCommand(_ => { OptDesktop = !OptDesktop; Raise(nameof(OptDesktop)); });
+    public RelayCommand ToggleStartupCommand => _toggleStartup ??= new RelayCommand(_ => { OptStartup = !OptStartup; Raise(nameof(OptStartup)); });
 
-    private RelayCommand? _td, _ts;
+    private RelayCommand? _toggleDesktop, _toggleStartup;
 
     public string SpaceLine
     {
@@ -404,9 +403,9 @@ public sealed class SetupViewModel : ObservableObject
     // ── Finish ──────────────────────────────────────────────
     public bool RunAfter { get; set; } = true;
 
-    public RelayCommand ToggleRunCommand => _tr ??= new RelayCommand(_ => { RunAfter = !RunAfter; Raise(nameof(RunAfter)); });
+    public RelayCommand ToggleRunCommand => _toggleRun ??= new RelayCommand(_ => { RunAfter = !RunAfter; Raise(nameof(RunAfter)); });
 
-    private RelayCommand? _tr;
+    private RelayCommand? _toggleRun;
 
     private void OnFinish()
     {
