@@ -19,7 +19,7 @@ public enum EngineResult
 public static class EngineRunner
 {
     /// <summary>The payload's file count; progress is the files installed so far over this.</summary>
-    private const int PayloadFileCount = 223;
+    internal const int PayloadFileCount = 223;
 
     private const string DestMarker = "Dest filename: ";
 

@@ -624,7 +624,7 @@ public sealed class SilentUpdateWindow : Window
         // draw its own corners.
         TransparencyLevelHint = new[] { WindowTransparencyLevel.Transparent };
         Title = T.Win;
-        // The custom UI font Program.BuildApp registered for this language.
+        // The custom UI font that App registers.
         if (this.TryFindResource("AlvavanFont", out var appFont) && appFont is FontFamily ff)
         {
             FontFamily = ff;
@@ -642,7 +642,7 @@ public sealed class SilentUpdateWindow : Window
         // One timer animates the ring rotation and the pulse-dot row; it is
         // started in the constructor so the window always shows motion, even
         // before the async install starts.
-        _anim = new DispatcherTimer { Interval = System.TimeSpan.FromMilliseconds(80) };
+        _anim = new DispatcherTimer { Interval = TimeSpan.FromMilliseconds(80) };
         _anim.Tick += (_, _) => AnimateTick();
         _anim.Start();
 
@@ -674,7 +674,7 @@ public sealed class SilentUpdateWindow : Window
     /// </summary>
     private void Shutdown(int code)
     {
-        if (global::Avalonia.Application.Current?.ApplicationLifetime is IClassicDesktopStyleApplicationLifetime lifetime)
+        if (Application.Current?.ApplicationLifetime is IClassicDesktopStyleApplicationLifetime lifetime)
             lifetime.Shutdown(code);
         else
             Close();
@@ -720,7 +720,7 @@ public sealed class SilentUpdateWindow : Window
             VerticalAlignment = VerticalAlignment.Center,
             Child = new Image
             {
-                Source = new Bitmap(AssetLoader.Open(new System.Uri("avares://ALVAVAN-Setup/Assets/alvavan-logo.png")))
+                Source = new Bitmap(AssetLoader.Open(new Uri("avares://ALVAVAN-Setup/Assets/alvavan-logo.png")))
             }
         };
 
@@ -817,7 +817,7 @@ public sealed class SilentUpdateWindow : Window
             VerticalAlignment = VerticalAlignment.Center,
             Child = new Image
             {
-                Source = new Bitmap(AssetLoader.Open(new System.Uri("avares://ALVAVAN-Setup/Assets/alvavan-logo.png")))
+                Source = new Bitmap(AssetLoader.Open(new Uri("avares://ALVAVAN-Setup/Assets/alvavan-logo.png")))
             }
         };
         var ringStack = new Panel { Width = 44, Height = 44 };
@@ -997,7 +997,7 @@ public sealed class SilentUpdateWindow : Window
     private void RenderPct()
     {
         // _pct is kept in 0..1, so the label runs from 0 to 100. Example: 0.374 becomes 37.
-        var percent = (int)System.Math.Round(_pct * 100);
+        var percent = (int)Math.Round(_pct * 100);
         // Persian-digit languages get the Arabic percent sign U+066A after the number. Everyone
         // else gets a Latin "%".
         _pctText.Text = UpdateLanguage.UsesPersianDigits(_lang) ? FaDigits(percent.ToString()) + "٪" : percent + "%";
@@ -1009,11 +1009,11 @@ public sealed class SilentUpdateWindow : Window
         // This shows the engine's most recently installed file name, or an empty row while it is
         // null.
         _fileText.Text = EngineRunner.LastInstalledFile ?? "";
-        // The file count is derived from progress against a fixed total of 223, not counted from
-        // the engine. Example: _pct 0.5 gives round(111.5) = 112 of 223. Round uses banker's
-        // rounding, so exact .5 values go to the even neighbour.
-        var done = ((int)System.Math.Round(_pct * 223)).ToString();
-        var total = 223.ToString();
+        // The file count is derived from progress against the engine's fixed total of 223 files,
+        // not counted from the engine. Example: _pct 0.5 gives round(111.5) = 112 of 223. Round
+        // uses banker's rounding, so exact .5 values go to the even neighbour.
+        var done = ((int)Math.Round(_pct * EngineRunner.PayloadFileCount)).ToString();
+        var total = EngineRunner.PayloadFileCount.ToString();
         // Digits are converted after formatting the number and before inserting them, so only the
         // numbers change script and the surrounding text does not.
         if (UpdateLanguage.UsesPersianDigits(_lang))
@@ -1153,7 +1153,7 @@ public sealed class SilentUpdateWindow : Window
         {
             // Engine values outside 0..1 are clamped, so the bar never overflows its track and the
             // percent stays within 0..100.
-            _pct = System.Math.Clamp(p, 0, 1);
+            _pct = Math.Clamp(p, 0, 1);
             // Extract only runs after a prior download stage, so the moment
             // its progress ticks above zero we're past both of them.
             if (_stage < 2 && _pct > 0.02)
@@ -1168,11 +1168,11 @@ public sealed class SilentUpdateWindow : Window
             RenderFileRow();
         }));
 
-        // Without a registered install location the direct install path is
-        // forced; otherwise the engine decides.
-        bool? forceDirect = !OperatingSystem.IsWindows() || Program.InstalledLocation() == null ? true : null;
-        // Only an engine exit code of 0 counts as success; any other value takes the failure path.
-        var ok = await EngineRunner.InstallAsync(dir, forceDirect, forceDirect, _lang, progress) == 0;
+        // Without a registered install location this is a fresh install and the desktop and
+        // startup options are turned on; otherwise null keeps the earlier choices.
+        bool? desktopAndStartup = !OperatingSystem.IsWindows() || Program.InstalledLocation() == null ? true : null;
+        // Only an engine success counts; any other result takes the failure path.
+        var ok = await EngineRunner.InstallAsync(dir, desktopAndStartup, desktopAndStartup, _lang, progress) == EngineResult.Success;
         if (ok)
         {
             // On success the display is forced to 100% and the last step is made current, whatever
@@ -1185,10 +1185,10 @@ public sealed class SilentUpdateWindow : Window
             RenderSteps();
             // The pauses let the user see the final checklist states before the window closes. The
             // first is 1.2 s on "cleanup", then 0.4 s with all steps done.
-            await Task.Delay(System.TimeSpan.FromSeconds(1.2));
+            await Task.Delay(TimeSpan.FromSeconds(1.2));
             _stage = 4;
             RenderSteps();
-            await Task.Delay(System.TimeSpan.FromMilliseconds(400));
+            await Task.Delay(TimeSpan.FromMilliseconds(400));
 
             // --no-launch suppresses the relaunch of the installed program; shutdown still
             // follows.
