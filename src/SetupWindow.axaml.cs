@@ -1,7 +1,6 @@
 using Avalonia.Controls;
 using Avalonia.Media;
 using System;
-using System.Text.Json;
 using Avalonia;
 using Avalonia.Automation;
 using Avalonia.Controls.Shapes;
@@ -13,7 +12,6 @@ using Avalonia.Layout;
 using Avalonia.Markup.Xaml;
 using Avalonia.Media.Immutable;
 using Avalonia.Platform.Storage;
-using Avalonia.Threading;
 
 namespace Alvavan.Setup;
 
@@ -131,7 +129,7 @@ public partial class SetupWindow : Window
             // Without a root window the button still renders, but clicking it does nothing.
             if (window != null)
             {
-                button.AddHandler(Button.ClickEvent, window.LangItemClick, RoutingStrategies.Direct | RoutingStrategies.Bubble, false);
+                button.Click += window.LangItemClick;
             }
             // The content is a grid of a shape and two texts, so the accessible name is set
             // explicitly.
@@ -144,8 +142,8 @@ public partial class SetupWindow : Window
                 ColumnDefinitions = new ColumnDefinitions
                 {
                     new ColumnDefinition(new GridLength(18, GridUnitType.Pixel)),
-                    new ColumnDefinition(new GridLength(1, GridUnitType.Star)),
-                    new ColumnDefinition(new GridLength(0, GridUnitType.Auto))
+                    new ColumnDefinition(GridLength.Star),
+                    new ColumnDefinition(GridLength.Auto)
                 }
             };
             button.Content = grid;
