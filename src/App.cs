@@ -1,6 +1,7 @@
 using Avalonia;
 using Avalonia.Controls.ApplicationLifetimes;
 using Avalonia.Media;
+using Avalonia.Styling;
 using Avalonia.Themes.Fluent;
 
 namespace Alvavan.Setup;
@@ -11,6 +12,8 @@ public sealed class App : Application
     public override void Initialize()
     {
         Styles.Add(new FluentTheme());
+        // Both windows draw their own dark chrome; Fluent's hover and focus states must match it.
+        RequestedThemeVariant = ThemeVariant.Dark;
         // A UI font list that covers Persian; the mono list is the update window's.
         Resources["AlvavanFont"] = new FontFamily("Vazirmatn, Segoe UI, Tahoma, Noto Sans, Noto Sans Arabic, DejaVu Sans, sans-serif");
         Resources["AlvavanMono"] = SilentUpdateWindow.Mono;
